@@ -5,6 +5,7 @@ using UnityEngine.Purchasing;
 using Cyvatix.Core;
 using Cyvatix.Tools;
 using Cyvatix.StoreCore;
+using Product = Cyvatix.StoreCore.Product;
 
 namespace Cyvatix.UnityIAPWrapper
 {

@@ -216,7 +216,7 @@ namespace TimeManagerEngine
 		{
 			float length = 0.0f;
 			
-			while (endPnt.prevPoint != startPnt.pathPoint && endPnt.prevPoint != null)
+			while (endPnt.pathPoint != startPnt.pathPoint && endPnt.prevPoint != null)
 			{
 				length += Vector3.Magnitude (endPnt.pathPoint.PointPosition - endPnt.prevPoint.PointPosition);
 				endPnt = pathPointsToFind[endPnt.prevPoint];

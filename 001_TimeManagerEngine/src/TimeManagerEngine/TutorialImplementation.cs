@@ -35,7 +35,7 @@ namespace TimeManagerEngine
 			}
 		}
 		
-		void Main()
+		void Start()
 		{
 			m_TimerPanel = FindObjectOfType<TimerPanel> ();
 		}

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.Events;
 
 namespace sellaRen.AdsModule
@@ -43,6 +44,12 @@ namespace sellaRen.AdsModule
 					return;
 				}
 			}
+
+			if (!Advertisement.isInitialized)
+			{
+				string gameID = Application.platform == RuntimePlatform.IPhonePlayer ? sAdsSettings.iOSGameID : sAdsSettings.AndroidGameID;
+				Advertisement.Initialize(gameID, kIsTestMode);
+			}
         }
 
         public void LoadVideo()
@@ -64,18 +71,59 @@ namespace sellaRen.AdsModule
 
 		public void ShowVideo()
         {
+			if (!IgnoreAdsModuleHelper && !AdsModuleHelper.sAdsEnabled)
+			{
+				return;
+			}
 
+			if (!Advertisement.IsReady(m_ZoneID))
+			{
+				m_OnShowFailed.Invoke();
+				return;
+			}
+
+			m_OnStartShow.Invoke();
+
+			ShowOptions options = new ShowOptions();
+			options.resultCallback = result =>
+			{
+				if (result == ShowResult.Failed)
+				{
+					m_OnShowFailed.Invoke();
+				}
+				else
+				{
+					m_OnEndShow.Invoke();
+				}
+			};
+			Advertisement.Show(m_ZoneID, options);
         }
 
 
 		/// <summary>
-		/// This waits one frame after m_OnStartLoading and then clears the handle, so LoadVideo can
-		/// start another check.
+		/// After m_OnStartLoading this checks each frame until the zone is ready (m_OnEndLoading) or
+		/// m_LoadingTimeout seconds have passed (m_OnLoadingFailed), then clears the handle, so
+		/// LoadVideo can start another check.
 		/// </summary>
 		private IEnumerator IsVideoReady()
 		{
 			m_OnStartLoading.Invoke();
 			yield return null;
+
+			float endTime = Time.time + m_LoadingTimeout;
+			while (!Advertisement.IsReady(m_ZoneID) && Time.time < endTime)
+			{
+				yield return null;
+			}
+
+			if (Advertisement.IsReady(m_ZoneID))
+			{
+				m_OnEndLoading.Invoke();
+			}
+			else
+			{
+				m_OnLoadingFailed.Invoke();
+			}
 
 			m_LoadCoroutine = null;
 		}

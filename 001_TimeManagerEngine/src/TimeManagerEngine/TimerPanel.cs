@@ -1,0 +1,7 @@
+namespace TimeManagerEngine
+{
+	public class TimerPanel : wqLocalSingletonBehaviour<TimerPanel>
+	{
+		public bool PauseTimer;
+	}
+}

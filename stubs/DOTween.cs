@@ -1,0 +1,7 @@
+// Stand-in for DOTween, which the tutorials only import.
+namespace DG.Tweening
+{
+	internal static class DOTween
+	{
+	}
+}
