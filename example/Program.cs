@@ -74,6 +74,9 @@ tip.SimulateClick();
 var step2 = tutorial.transform.Cast<Transform>().Last().gameObject;
 Console.WriteLine($"Tip clicked: chest opened: {!chest}; step 2 shown: {step2.activeSelf}; timer paused: {TimerPanel.I.PauseTimer}");
 
+LevelDataManager.I.NextLevel();
+Console.WriteLine($"Next level {Player.I.CurrentLevel}: food {Player.I.ResourcesHave.food}, wood {Player.I.ResourcesHave.wood}; house 03 present: {LevelDataManager.I.IsBuildingPresent(ObjectType.Obj_House03)}");
+
 var settings = ScriptableObject.CreateInstance<UnityIAPSettings>();
 JsonUtility.FromJsonOverwrite(@"{ ""m_products"": [
 	{ ""ID"": ""gems_small"", ""StoreId"": ""com.game.gems_small"", ""ProductType"": ""Consumable"" },

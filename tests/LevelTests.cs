@@ -53,8 +53,13 @@ namespace Tests
 
 			LevelDataManager.I.NextLevel();
 			Assert.Equal(2, Player.I.CurrentLevel);
+			Assert.Equal(30, Player.I.ResourcesHave.food);
+			Assert.True(LevelDataManager.I.IsBuildingPresent(ObjectType.Obj_House03));
+			Assert.Null(Point(3));
 			LevelDataManager.I.PrevLevel();
 			Assert.Equal(1, Player.I.CurrentLevel);
+			Assert.Equal(20, Player.I.ResourcesHave.food);
+			Assert.True(Point(2).IsObstaclePoint);
 		}
 
 		[Fact]

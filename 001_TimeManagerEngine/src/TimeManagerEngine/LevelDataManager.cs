@@ -54,8 +54,8 @@ namespace TimeManagerEngine
 
 		public void PrevLevel()
 		{
-			// No lower or upper bound is checked here; the next Start builds a path from whatever
-			// value results.
+			// No lower or upper bound is checked here; the reload builds a path from whatever value
+			// results.
 			Player.I.CurrentLevel--;
 			RestartLevel();
 		}
@@ -67,12 +67,12 @@ namespace TimeManagerEngine
 		}
 
 		/// <summary>
-		/// Only the schedule's task list is cleared here; the level file itself is read again only
-		/// by Start.
+		/// Clears the schedule's task list and reads the current level's file again.
 		/// </summary>
 		public void RestartLevel()
 		{
 			wqLocalSingletonBehaviour<ScheduleHelper>.I.ClearTaskList();
+			StartCoroutine(Start());
 		}
 
 		/// <summary>

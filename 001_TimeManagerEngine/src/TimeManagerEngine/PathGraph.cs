@@ -35,6 +35,7 @@ namespace TimeManagerEngine
 		{
 			pathPoints.Clear();
 			pathJoints.Clear ();
+			pathPointsToFind.Clear ();
 		}
 
 		/// <summary>
