@@ -54,8 +54,8 @@ namespace TimeManagerEngine
 
 		public void PrevLevel()
 		{
-			// No lower or upper bound is checked here; the reload builds a path from whatever value
-			// results.
+			// No lower or upper bound is checked here; the next Start builds a path from whatever
+			// value results.
 			Player.I.CurrentLevel--;
 			RestartLevel();
 		}
