@@ -143,7 +143,7 @@ namespace Cyvatix.UnityIAPWrapper
 			
 			UnityPurchasing.Initialize(this, builder);
 			
-			int i2 = 0;
+			int seconds = 0;
 			while (m_currentState == StoreState.Connection)
 			{				
 				if (IsConnected)
@@ -151,11 +151,11 @@ namespace Cyvatix.UnityIAPWrapper
 					break;
 				}
 				
-				if (i2 >= Cyvatix.StoreCore.StoreManager.STORE_TIMEOUT)
+				if (seconds >= Cyvatix.StoreCore.StoreManager.STORE_TIMEOUT)
 				{
 					ConnectProcess(false, "Timeout");
 				}
-				i2++;
+				seconds++;
 				yield return new WaitForSeconds(1f);
 			}
 		}
