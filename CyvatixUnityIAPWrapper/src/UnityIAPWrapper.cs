@@ -302,11 +302,7 @@ namespace Cyvatix.UnityIAPWrapper
 
 		public void OnPurchaseFailed(UnityEngine.Purchasing.Product product, PurchaseFailureReason purchaseFailureReason)
 		{
-			Debug.LogError(string.Format("Ошибка покупки. Продукт: '{0}', Причина: {1}", new object[]
-			{
-				product.definition.storeSpecificId,
-				purchaseFailureReason
-			}));
+			Debug.LogError(string.Format("Ошибка покупки. Продукт: '{0}', Причина: {1}", product.definition.storeSpecificId, purchaseFailureReason));
 			
 			if (m_currentState == StoreState.Purchase)
 			{
