@@ -11,13 +11,13 @@ namespace TimeManagerEngine
 
 		void Start()
 		{
-			tk2dTextMesh tkfTextMesh = GetComponent<tk2dTextMesh>();
+			tk2dTextMesh textMesh = GetComponent<tk2dTextMesh>();
 
 			// tk2d text must be committed to redraw; otherwise a Unity UI Text is used.
-			if (tkfTextMesh != null)
+			if (textMesh != null)
 			{
-				tkfTextMesh.text = LocalizationManager.GetLocalizedString(stringId);
-				tkfTextMesh.Commit();
+				textMesh.text = LocalizationManager.GetLocalizedString(stringId);
+				textMesh.Commit();
 			}
 			else
 			{
