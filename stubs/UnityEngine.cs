@@ -309,7 +309,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The stand-in's own frame runner (host): each frame runs Start, Update, the coroutines, a scene load and OnGUI.
+	/// The stand-in's own frame runner: each frame runs Start, Update, the coroutines, a scene load and OnGUI.
 	/// </summary>
 	public static class EngineHost
 	{
